@@ -95,7 +95,7 @@ public class Program
 		foreach (string name in new string[] { "FixedUpdate", "Update", "OnGUI" }) foreach (MonoBehaviour b in behaviours) Call(b, name);
 		GUI.click = null;
 		foreach (var (b, c) in due)
-			if (b && !(c.Current is WaitForSeconds w && Time.time < w.until) && !c.MoveNext()) b.coroutines.Remove(c);
+			if (b && b.coroutines.Contains(c) && !(c.Current is WaitForSeconds w && Time.time < w.until) && !c.MoveNext()) b.coroutines.Remove(c);
 		Time.time = ++frame * 0.02f;
 		if (Application.loadedLevel != level) Load(Application.loadedLevel);
 	}

@@ -66,6 +66,6 @@ public class carRepair : MonoBehaviour
 			yield return new WaitForEndOfFrame();}
 	}
 	public void OnGUI(){
-		if (GUI.Button(new Rect(850,310,100,18),"Repair")) StartCoroutine(setMesh());
+		if (GUI.Button(new Rect(850,310,100,18),"Repair")) { StopAllCoroutines(); StartCoroutine(setMesh()); }
 	}
 }

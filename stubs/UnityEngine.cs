@@ -162,6 +162,7 @@ namespace UnityEngine
 		public void StartCoroutine (IEnumerator routine) {
 			if (routine.MoveNext()) coroutines.Add(routine);
 		}
+		public void StopAllCoroutines () { coroutines.Clear(); }
 	}
 
 	public class WaitForSeconds {

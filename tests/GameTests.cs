@@ -173,5 +173,12 @@ public class JobTests
 		Do("frames 1");
 		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
 		Assert.Contains("morph", log.ToString());
+		// A second press while the first repair still scans a large mesh starts it afresh.
+		game = new Program();
+		Do("frames 251");
+		(game.car.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh = new Mesh { vertices = Enumerable.Repeat(Vector3.up, 64).ToArray(), normals = new Vector3[64] };
+		game.repair.sourceMesh = new Mesh { vertices = new Vector3[64], normals = new Vector3[64] };
+		Do("frames 1", "click 900 315", "frames 1", "click 900 315", "frames 200");
+		Assert.Equal(0, Num("dent"));
 	}
 }
