@@ -117,38 +117,38 @@ public class carMotor : MonoBehaviour
 				// Side grip falls with speed and slip: at 10 m/s, 0.027 - 0.1 * 0.15 = 0.012,
 				// before the slip factor.
 				float sideStiff = (0.027f-velTemp*0.15f) * (1-slip)*Time.timeScale;
-				WheelFrictionCurve sidewaysFriction2 = wheels[i].collider.sidewaysFriction;
-				sidewaysFriction2.stiffness = sideStiff;
-				wheels[i].collider.sidewaysFriction = sidewaysFriction2;
+				WheelFrictionCurve sidewaysFriction = wheels[i].collider.sidewaysFriction;
+				sidewaysFriction.stiffness = sideStiff;
+				wheels[i].collider.sidewaysFriction = sidewaysFriction;
 				
 				float forwardStiff = 0.2f*(1-slip/2)*Time.timeScale;
-				WheelFrictionCurve forwardFriction2 = wheels[i].collider.forwardFriction;
-				forwardFriction2.stiffness = forwardStiff;
-				wheels[i].collider.forwardFriction = forwardFriction2;
+				WheelFrictionCurve forwardFriction = wheels[i].collider.forwardFriction;
+				forwardFriction.stiffness = forwardStiff;
+				wheels[i].collider.forwardFriction = forwardFriction;
 				}
 			else
 			{
-				float sideStiff2 = (0.027f-velTemp*0.15f) * (1-slip)*Time.timeScale;
-				WheelFrictionCurve sidewaysFriction4 = wheels[i].collider.sidewaysFriction;
-				sidewaysFriction4.stiffness = sideStiff2;
-				wheels[i].collider.sidewaysFriction = sidewaysFriction4;
+				float sideStiff = (0.027f-velTemp*0.15f) * (1-slip)*Time.timeScale;
+				WheelFrictionCurve sidewaysFriction = wheels[i].collider.sidewaysFriction;
+				sidewaysFriction.stiffness = sideStiff;
+				wheels[i].collider.sidewaysFriction = sidewaysFriction;
 				
-				float forwardStiff2 = 0.73f*(1-slip/2)*Time.timeScale;
-				WheelFrictionCurve forwardFriction4 = wheels[i].collider.forwardFriction;
-				forwardFriction4.stiffness = forwardStiff2;
-				wheels[i].collider.forwardFriction = forwardFriction4;
+				float forwardStiff = 0.73f*(1-slip/2)*Time.timeScale;
+				WheelFrictionCurve forwardFriction = wheels[i].collider.forwardFriction;
+				forwardFriction.stiffness = forwardStiff;
+				wheels[i].collider.forwardFriction = forwardFriction;
 				}
 			else
 			{
-				float sideStiff3 = (0.024f-velTemp*0.05f) * (1-slip)*Time.timeScale;
-				WheelFrictionCurve sidewaysFriction6 = wheels[i].collider.sidewaysFriction;
-				sidewaysFriction6.stiffness = sideStiff3;
-				wheels[i].collider.sidewaysFriction = sidewaysFriction6;
+				float sideStiff = (0.024f-velTemp*0.05f) * (1-slip)*Time.timeScale;
+				WheelFrictionCurve sidewaysFriction = wheels[i].collider.sidewaysFriction;
+				sidewaysFriction.stiffness = sideStiff;
+				wheels[i].collider.sidewaysFriction = sidewaysFriction;
 				
-				float forwardStiff3 = 0.93f*(1-slip/2)*Time.timeScale;
-				WheelFrictionCurve forwardFriction6 = wheels[i].collider.forwardFriction;
-				forwardFriction6.stiffness = forwardStiff3;
-				wheels[i].collider.forwardFriction = forwardFriction6;
+				float forwardStiff = 0.93f*(1-slip/2)*Time.timeScale;
+				WheelFrictionCurve forwardFriction = wheels[i].collider.forwardFriction;
+				forwardFriction.stiffness = forwardStiff;
+				wheels[i].collider.forwardFriction = forwardFriction;
 				}
 		}
 			
