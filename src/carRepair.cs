@@ -53,8 +53,7 @@ public class carRepair : MonoBehaviour
 		while (progress<incProgress)
 		{	int i;
 			for (i = 0; i<deltaMesh.length;i++){
-						cellVar cell = new cellVar();
-						cell = deltaMesh[i] as cellVar;
+						cellVar cell = deltaMesh[i] as cellVar;
 						tempVerts[cell.index] += cell.vert/100;
 						tempNormals[cell.index] += cell.norm/100;
 				if (i>lastI+30) {				lastI = i;
