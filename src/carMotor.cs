@@ -187,8 +187,7 @@ transform.rotation = Quaternion.Euler(0,90,0);
 	rButtonRect = new Rect(Screen.width/10*8,Screen.height/10*8,Screen.height/10*2,Screen.height/10*2);	
 for (int i = 0; i<Input.touchCount; i++) {
       Touch touch = Input.GetTouch(i);
-      Vector3 guiPosition = Vector3.zero;
-    guiPosition = touch.position;
+      Vector3 guiPosition = touch.position;
     // Touch y counts from the bottom and GUI y from the top, so it is flipped before the rect
     // tests.
     guiPosition.y = Screen.height- guiPosition.y;
@@ -223,16 +222,16 @@ for (int i = 0; i<Input.touchCount; i++) {
 	for (i = 0; i<wheels.Length; i++)
 	{
 		RaycastHit hit;
-		Transform tempTransform = wheels[i].wheelPref;
+		Transform wheelTransform = wheels[i].wheelPref;
 		Vector3 localPos = wheels[i].collider.transform.TransformPoint(wheels[i].collider.center);
 		// The ray reaches full suspension plus radius. On a hit the wheel sits one radius above
 		// the ground; otherwise it hangs at full extension.
 		if (Physics.Raycast (localPos, -wheels[i].collider.transform.up, out hit, wheels[i].collider.suspensionDistance + wheels[i].collider.radius)) {
-			tempTransform.position = hit.point + wheels[i].collider.transform.up * wheels[i].collider.radius;
-		}	else 			tempTransform.position = localPos - wheels[i].collider.transform.up * wheels[i].collider.suspensionDistance;
+			wheelTransform.position = hit.point + wheels[i].collider.transform.up * wheels[i].collider.radius;
+		}	else 			wheelTransform.position = localPos - wheels[i].collider.transform.up * wheels[i].collider.suspensionDistance;
 		
 		
-		tempTransform.rotation = wheels[i].collider.transform.rotation * Quaternion.Euler(wheels[i].rotationValue, wheels[i].collider.steerAngle,0);
+		wheelTransform.rotation = wheels[i].collider.transform.rotation * Quaternion.Euler(wheels[i].rotationValue, wheels[i].collider.steerAngle,0);
 		// rpm * 6 converts revolutions per minute to degrees per second (360 / 60).
 		wheels[i].rotationValue += wheels[i].collider.rpm * 6 * Time.deltaTime;
 		
